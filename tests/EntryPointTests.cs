@@ -54,13 +54,13 @@ namespace Plugin.Tests
         [Fact]
         public void WarningsReachSentryWithBreadcrumbsReleaseAndTheHostsTags()
         {
-            var sent = SentEvents(Host);
-            var tags = Assert.Single(sent).Tags;
-            Assert.Equal("Order failed", sent[0].Message.Message);
-            Assert.Equal(SentryLevel.Warning, sent[0].Level);
-            Assert.Contains(sent[0].Breadcrumbs, crumb => crumb.Message == "Order opened" && crumb.Level == BreadcrumbLevel.Info);
-            Assert.Equal("dev", sent[0].Environment);
-            Assert.Equal("10.12.52", sent[0].Release);
+            var sent = Assert.Single(SentEvents(Host));
+            var tags = sent.Tags;
+            Assert.Equal("Order failed", sent.Message.Message);
+            Assert.Equal(SentryLevel.Warning, sent.Level);
+            Assert.Contains(sent.Breadcrumbs, crumb => crumb.Message == "Order opened" && crumb.Level == BreadcrumbLevel.Info);
+            Assert.Equal("dev", sent.Environment);
+            Assert.Equal("10.12.52", sent.Release);
             Assert.Equal(Host.GetHostTerminal().Id.ToString(), tags["TerminalId"]);
             Assert.Equal("Till 1", tags["TerminalName"]);
             Assert.Equal(Host.GetHostTerminalsGroup().Id.ToString(), tags["TerminalsGroupId"]);
