@@ -142,7 +142,7 @@ namespace Plugin.Tests
                 "WARN Debug",
                 "WARN Verbose",
                 "WARN Warning",
-                "WARN Fatal"
+                "ERROR Fatal"
             }, log);
         }
     }

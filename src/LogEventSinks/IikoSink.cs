@@ -14,20 +14,20 @@ namespace Plugin.LogEventSinks
         }
 
         /// <summary>
-        /// Error events pass their exception along when there is one. Information maps to Info.
-        /// Every other level, including Debug, Verbose and Fatal, is written as Warn.
+        /// Error and Fatal events pass their exception along when there is one. Information maps to Info.
+        /// Every other level, including Debug and Verbose, is written as Warn.
         /// </summary>
         public void Emit(LogEvent logEvent)
         {
             var message = logEvent.RenderMessage(_formatProvider);
 
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 Resto.Front.Api.PluginContext.Log.Error(message, logEvent.Exception);
                 return;
             }
 
-            if (logEvent.Level == LogEventLevel.Error)
+            if (logEvent.Level >= LogEventLevel.Error)
             {
                 Resto.Front.Api.PluginContext.Log.Error(message);
                 return;
